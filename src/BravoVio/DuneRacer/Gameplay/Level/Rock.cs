@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace BravoVio.DuneRacer.Gameplay.Level
+{
+    public class Rock : MonoBehaviour
+    {
+    }
+}

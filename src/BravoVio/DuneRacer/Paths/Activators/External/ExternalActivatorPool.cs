@@ -1,0 +1,38 @@
+using BravoVio.DuneRacer.Common.Factories;
+using UnityEngine;
+
+namespace BravoVio.DuneRacer.Paths.Activators.External
+{
+    /// <summary>
+    /// Pool of external activators that keeps the component enabled only while an item is handed
+    /// out and disables it on return.
+    /// </summary>
+    public class ExternalActivatorPool : BaseItemPool<ExternalActivator>
+    {
+        public ExternalActivatorPool(int startPoolSize) : base(startPoolSize)
+        {
+        }
+
+        protected override void Init(ExternalActivator item)
+        {
+            base.Init(item);
+            // Enabled on first creation as well as on every fetch, so a fresh item is live
+            // whichever path produced it.
+            item.enabled = true;
+        }
+
+        protected override void SetUp(ExternalActivator item)
+        {
+            base.SetUp(item);
+            item.enabled = true;
+        }
+
+        protected override void CleanUp(ExternalActivator item)
+        {
+            base.CleanUp(item);
+            // Disabling the component on return keeps a pooled activator from reacting while it
+            // waits for reuse.
+            item.enabled = false;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using BravoVio.DuneRacer.Gameplay.Currencies;
+using BravoVio.DuneRacer.Common.Factories;
+using BravoVio.DuneRacer.Paths.MovingObjects;
+using BravoVio.DuneRacer.Common.Plugins;
+using UnityEngine;
+
+namespace BravoVio.DuneRacer.Paths.Currencies
+{
+    /// <summary>
+    /// Hands out coins from the pool held by the assigned currency pool asset.
+    /// </summary>
+    public class CurrencyFactory : BaseItemFactory<SoftCurrencyController>
+    {
+        [SerializeField]
+        private CurrencyPoolWrapper currencyPoolWrapper;
+
+        protected override IItemPool<SoftCurrencyController> GetItemPool()
+        {
+            return currencyPoolWrapper.Item;
+        }
+    }
+}
