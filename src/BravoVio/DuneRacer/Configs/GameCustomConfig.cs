@@ -1,7 +1,6 @@
 using System;
 using BravoVio.DuneRacer.Core;
 using BravoVio.DuneRacer.Maths;
-using BravoVio.DuneRacer.Paths.Restarts;
 using CalsaLio;
 using CalsaLio.API;
 using CalsaLio.Config;

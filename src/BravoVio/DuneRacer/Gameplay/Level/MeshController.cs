@@ -1,4 +1,3 @@
-using BravoVio.DuneRacer.GlobalConfigs;
 using UnityEngine;
 
 namespace BravoVio.DuneRacer.Gameplay.Level

@@ -1,5 +1,4 @@
 using System.Collections;
-using BravoVio.DuneRacer.GlobalConfigs;
 using UnityEngine;
 
 namespace BravoVio.DuneRacer.Gameplay.Player

@@ -36,7 +36,7 @@ namespace BravoVio.DuneRacer.Gameplay.Player
 
         private void Awake()
         {
-            config = SolriFen.Utils.GetConfig<GameCustomConfig>();
+            config = HApi.Utils.GetConfig<GameCustomConfig>();
         }
 
         private void OnEnable()

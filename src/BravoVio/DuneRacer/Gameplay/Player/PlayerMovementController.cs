@@ -1,6 +1,5 @@
 using BravoVio.DuneRacer.Gameplay.Bots;
 using BravoVio.DuneRacer.Gameplay.Common;
-using BravoVio.DuneRacer.GlobalConfigs;
 using BravoVio.DuneRacer.Levels;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,7 +1,5 @@
 using BravoVio.DuneRacer.Gameplay.Currencies;
 using BravoVio.DuneRacer.Common.Factories;
-using BravoVio.DuneRacer.Paths.MovingObjects;
-using BravoVio.DuneRacer.Common.Plugins;
 using UnityEngine;
 
 namespace BravoVio.DuneRacer.Paths.Currencies

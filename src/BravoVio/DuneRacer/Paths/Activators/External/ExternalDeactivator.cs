@@ -1,7 +1,5 @@
-using Spine.Unity;
 using UnityEngine;
 using BravoVio.DuneRacer.Paths.Activables;
-using BravoVio.DuneRacer.Utilities.Attributes;
 
 namespace BravoVio.DuneRacer.Paths.Activators.External
 {

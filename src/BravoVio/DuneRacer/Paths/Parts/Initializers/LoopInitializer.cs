@@ -4,10 +4,8 @@ using BravoVio.DuneRacer.Paths.Data.Parts;
 using BravoVio.DuneRacer.Paths.Data.Segments;
 using BravoVio.DuneRacer.Paths.Segments;
 using BravoVio.DuneRacer.Paths.Segments.Converters;
-using BravoVio.DuneRacer.Paths.Segments.Decorators;
 using BravoVio.DuneRacer.Paths.Segments.Initializers;
 using BravoVio.DuneRacer.Gameplay.Currencies;
-using BravoVio.DuneRacer.LevelManagement.Game;
 using BravoVio.DuneRacer.Utilities;
 using UnityEngine;
 

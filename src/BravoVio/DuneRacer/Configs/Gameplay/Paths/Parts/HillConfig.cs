@@ -2,7 +2,6 @@ using BravoVio.DuneRacer.Configs.Gameplay.Paths.Currency;
 using BravoVio.DuneRacer.Configs.Gameplay.Paths.Segments;
 using BravoVio.DuneRacer.Paths.Data.Parts;
 using UnityEngine;
-using UnityEngine.Timeline;
 
 namespace BravoVio.DuneRacer.Configs.Gameplay.Paths.Parts
 {
