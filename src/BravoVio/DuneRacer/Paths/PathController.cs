@@ -151,6 +151,7 @@ namespace BravoVio.DuneRacer.Paths
 
             Part line = partProviderWrapper.Item.CreateStartLine(firstPart.End);
             Append(line);
+            levelStartActivator.transform.position = line.End;
 
             pathLevelController.StartNextLevel(line.End.x, false);
         }
@@ -316,6 +317,7 @@ namespace BravoVio.DuneRacer.Paths
 
             Part line = partProviderWrapper.Item.CreateStartLine(firstPart.End);
             Append(line);
+            levelStartActivator.transform.position = line.End;
 
             pathLevelController.StartNextLevel(line.End.x, increaseLevel);
             

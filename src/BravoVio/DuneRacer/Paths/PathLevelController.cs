@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using CalsaLio.API;
 using BravoVio.DuneRacer.Maths;
 using BravoVio.DuneRacer.Saves;
@@ -65,6 +66,11 @@ namespace BravoVio.DuneRacer.Paths
             if (increaseLevel)
             {
                 Level++;
+                // Nothing of the new level is stored yet, so the save starts its path empty.
+                GameSave gameSave = HApi.Gameplay.GetCustomSave<GameSave>();
+                gameSave.Level = Level;
+                gameSave.StoredPath = new List<StoredPartData>();
+                HApi.Gameplay.SetCustomSave(gameSave);
             }
         }
 

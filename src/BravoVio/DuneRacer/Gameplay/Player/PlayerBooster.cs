@@ -72,8 +72,7 @@ namespace BravoVio.DuneRacer.Gameplay.Player
                 yield return null;
             }
 
-            // The cap ends the fade slightly above the normal value, since the last lerp step is
-            // below 1.
+            playerMovementController.MaxMoveVelocity = maxMoveVelocity;
             playerMovementController.MoveForce = moveForce;
         }
     }

@@ -166,7 +166,7 @@ namespace BravoVio.DuneRacer.Gameplay.Player
 
         private void FixedUpdate()
         {
-            if (autopilot)
+            if (autopilot || Inputs.InputController.IsInputOn())
             {
                 ApplyForce();
             }
