@@ -8,7 +8,7 @@ namespace BravoVio.DuneRacer.Levels
 {
     /// <summary>
     /// After a continue that follows a death, resumes the level with the next input; the reset
-    /// that prepares the game is no continue.
+    /// that prepares the game is no continue, and a level prepared after it starts on its own.
     /// </summary>
     public class LevelContinueController : MonoBehaviour, IContinueAware
     {
@@ -17,6 +17,7 @@ namespace BravoVio.DuneRacer.Levels
         [Header("Dependencies")]
         [SerializeField] private InputController inputController;
         [SerializeField] private PlayerHealthController playerHealthController;
+        [SerializeField] private LevelPrepareController levelPrepareController;
 
         private bool playerDied;
         /// <summary>
@@ -28,6 +29,7 @@ namespace BravoVio.DuneRacer.Levels
         {
             inputController.OnInputStarted += ProcessInputStarted;
             playerHealthController.OnPlayerDied += ProcessPlayerDied;
+            levelPrepareController.OnLevelPrepared += ProcessLevelPrepared;
         }
 
         private void OnDisable()
@@ -41,6 +43,16 @@ namespace BravoVio.DuneRacer.Levels
             {
                 playerHealthController.OnPlayerDied -= ProcessPlayerDied;
             }
+
+            if (levelPrepareController != null)
+            {
+                levelPrepareController.OnLevelPrepared -= ProcessLevelPrepared;
+            }
+        }
+
+        private void ProcessLevelPrepared()
+        {
+            waitingForInput = false;
         }
 
         private void ProcessPlayerDied()

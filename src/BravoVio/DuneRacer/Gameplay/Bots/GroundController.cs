@@ -1,3 +1,4 @@
+using BravoVio.DuneRacer.Gameplay.Common;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -7,7 +8,7 @@ namespace BravoVio.DuneRacer.Gameplay.Bots
     /// Casts a short ray under the body each physics step to tell whether it is near the path, which
     /// way the path runs there, and when the body leaves and meets the ground again.
     /// </summary>
-    public class GroundController : MonoBehaviour
+    public class GroundController : MonoBehaviour, IContinueAware
     {
         public UnityAction OnJumped;
         /// <summary>
@@ -33,11 +34,17 @@ namespace BravoVio.DuneRacer.Gameplay.Bots
         /// </summary>
         private Vector2 lastVelocity;
         /// <summary>
-        /// The first check only records the state, so a body placed on the ground does not land.
+        /// The first check only records the state, so a body placed on the ground does not land;
+        /// a continue places the body again.
         /// </summary>
         private bool groundChecked;
 
         public bool IsNearGround { get; private set; }
+
+        public void ResetForContinue()
+        {
+            groundChecked = false;
+        }
 
         public Vector2 GetPathDirection()
         {
