@@ -19,12 +19,12 @@ namespace CalsaLio.API
             private static AudioSource musicSource;
             private static readonly Dictionary<AudioClip, AudioSource> sfxSources = new Dictionary<AudioClip, AudioSource>();
 
-            public static bool IsStarted { get; private set; }
+            public static int GamesStarted { get; private set; }
             public static bool IsLost { get; private set; }
 
             public static void StartGame()
             {
-                IsStarted = true;
+                GamesStarted++;
                 IsLost = false;
             }
 

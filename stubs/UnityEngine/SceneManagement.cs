@@ -72,9 +72,8 @@ namespace UnityEngine.SceneManagement
             buildScenes.Clear();
             loaded.Clear();
             lastHandle = 0;
-            activeSceneChanged = null;
-            sceneLoaded = null;
-            sceneUnloaded = null;
+            // The event subscribers stay: like the scripts' static fields, which no reset clears,
+            // they belong to the process and outlive its scenes.
         }
     }
 }
