@@ -28,19 +28,17 @@ namespace UnityEngine
 
         #region Public API
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-
         /// <summary>
         /// Writes the fields of the object's runtime type; null gives an empty string.
         /// </summary>
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null)
             {
                 return "";
             }
             StringBuilder builder = new StringBuilder();
-            WriteObject(builder, obj, obj.GetType(), prettyPrint, 0, 0);
+            WriteObject(builder, obj, obj.GetType(), 0);
             return builder.ToString();
         }
 
@@ -136,21 +134,20 @@ namespace UnityEngine
 
         #region Writing
 
-        private static void WriteObject(StringBuilder builder, object obj, Type type, bool pretty, int level, int depth)
+        private static void WriteObject(StringBuilder builder, object obj, Type type, int depth)
         {
             List<FieldInfo> fields = depth > MaxDepth ? new List<FieldInfo>() : GetFields(type);
             builder.Append('{');
             for (int i = 0; i < fields.Count; i++)
             {
-                NewLine(builder.Append(i > 0 ? "," : ""), pretty, level + 1);
-                WriteString(builder, fields[i].Name);
-                builder.Append(pretty ? ": " : ":");
-                WriteValue(builder, fields[i].GetValue(obj), fields[i].FieldType, pretty, level + 1, depth);
+                WriteString(builder.Append(i > 0 ? "," : ""), fields[i].Name);
+                builder.Append(':');
+                WriteValue(builder, fields[i].GetValue(obj), fields[i].FieldType, depth);
             }
-            NewLine(builder, pretty && fields.Count > 0, level).Append('}');
+            builder.Append('}');
         }
 
-        private static void WriteValue(StringBuilder builder, object value, Type type, bool pretty, int level, int depth)
+        private static void WriteValue(StringBuilder builder, object value, Type type, int depth)
         {
             if (IsList(type))
             {
@@ -159,15 +156,14 @@ namespace UnityEngine
                 builder.Append('[');
                 for (int i = 0; i < count; i++)
                 {
-                    NewLine(builder.Append(i > 0 ? "," : ""), pretty, level + 1);
-                    WriteValue(builder, list[i], ElementOf(type), pretty, level + 1, depth);
+                    WriteValue(builder.Append(i > 0 ? "," : ""), list[i], ElementOf(type), depth);
                 }
-                NewLine(builder, pretty && count > 0, level).Append(']');
+                builder.Append(']');
             }
             else if (IsComposite(type))
             {
                 // The engine never writes null for a nested object: it writes one with default values.
-                WriteObject(builder, value ?? New(type), type, pretty, level, depth + 1);
+                WriteObject(builder, value ?? New(type), type, depth + 1);
             }
             else if (type == typeof(string))
             {
@@ -181,11 +177,6 @@ namespace UnityEngine
                     : ((IFormattable)value).ToString(real ? "R" : null, Invariant);
                 builder.Append(text).Append(real && text.IndexOfAny(new[] { '.', 'E', 'N', 'I' }) < 0 ? ".0" : "");
             }
-        }
-
-        private static StringBuilder NewLine(StringBuilder builder, bool pretty, int level)
-        {
-            return pretty ? builder.Append('\n').Append(' ', level * 4) : builder;
         }
 
         private static void WriteString(StringBuilder builder, string text)

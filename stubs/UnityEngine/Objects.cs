@@ -151,7 +151,6 @@ namespace UnityEngine
         }
 
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
 

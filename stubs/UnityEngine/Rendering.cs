@@ -45,14 +45,6 @@ namespace UnityEngine
 
         /// <summary>Sets the first positionCount points (as many as the array holds).</summary>
         public void SetPositions(Vector3[] points) => Array.Copy(points, positions, Math.Min(points.Length, positions.Length));
-
-        /// <summary>Copies the points into the array and returns how many were copied.</summary>
-        public int GetPositions(Vector3[] points)
-        {
-            var count = Math.Min(points.Length, positions.Length);
-            Array.Copy(positions, points, count);
-            return count;
-        }
     }
 
     public class Mesh : Object

@@ -37,18 +37,10 @@ namespace UnityEngine
             while (Time.fixedDeltaTime > 0f && Time.fixedTimeValue + Time.fixedDeltaTime <= Time.timeValue + 1e-9)
             {
                 Time.fixedTimeValue += Time.fixedDeltaTime;
-                Time.inFixedStep = true;
                 Time.deltaTime = Time.fixedDeltaTime;
-                try
-                {
-                    RunStarts();
-                    SendToActive(FixedUpdateLoop);
-                    Physics2D.Simulate(Time.fixedDeltaTime);
-                }
-                finally
-                {
-                    Time.inFixedStep = false;
-                }
+                RunStarts();
+                SendToActive(FixedUpdateLoop);
+                Physics2D.Simulate(Time.fixedDeltaTime);
             }
             Time.deltaTime = deltaTime * Time.timeScale;
             RunStarts();

@@ -10,19 +10,16 @@ namespace UnityEngine
         internal static double timeValue;
         internal static double fixedTimeValue;
         internal static double realtimeValue;
-        internal static bool inFixedStep;
 
         /// <summary>The scaled time of this frame, or fixedDeltaTime inside FixedUpdate.</summary>
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static float time => (float)(inFixedStep ? fixedTimeValue : timeValue);
         public static float realtimeSinceStartup => (float)realtimeValue;
 
         internal static void Reset()
         {
             timeValue = fixedTimeValue = realtimeValue = 0d;
-            inFixedStep = false;
             deltaTime = 0f;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
