@@ -4,6 +4,7 @@ using System.Linq;
 using BravoVio.DuneRacer.Utilities;
 using CalsaLio.API;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace DuneRacer.Tests.Jobs
@@ -167,6 +168,7 @@ namespace DuneRacer.Tests.Jobs
                 Assert.Equal(LayersManager.Default, Scene.Trolleys[i].gameObject.layer);
             }
             Assert.Equal(4f, Scene.Health.Health);
+            Assert.Equal(1f, Child<Image>(Scene.HealthBar, "Fill").fillAmount);
             Assert.Equal(1f, Time.timeScale);
             Assert.False(HApi.Gameplay.IsLost);
 

@@ -166,6 +166,14 @@ namespace DuneRacer.Tests.Jobs
             float alive = at["finish"] - at["continue"] + at["death"] - at["start"];
             Assert.Equal(alive, Scene.PlayerTime.CalculateLevelDuration(), 3);
             Assert.True(at["finish"] - at["start"] - alive > 2f);
+
+            // The next level, raced without a death, counts whole.
+            hidden = false;
+            RunUntil(() => hidden, 3f);
+            at.Remove("finish");
+            StartLevel();
+            RunUntil(() => at.ContainsKey("finish"), 10f, hold: true);
+            Assert.Equal(at["finish"] - at["start"], Scene.PlayerTime.CalculateLevelDuration(), 3);
         }
 
         /// <summary>

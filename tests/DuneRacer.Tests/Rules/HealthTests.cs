@@ -38,7 +38,7 @@ namespace DuneRacer.Tests.Rules
             Assert.Equal(30f, health.Health);
             health.Kill();
             health.Kill();
-            Assert.Equal(new[] { 10f, 0f, 0f }, updates);
+            Assert.Equal(new[] { 10f, 0f, 30f, 0f }, updates);
             Assert.Equal(2, deaths);
         }
     }

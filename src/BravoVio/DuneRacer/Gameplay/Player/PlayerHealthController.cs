@@ -28,6 +28,11 @@ namespace BravoVio.DuneRacer.Gameplay.Player
         public void ResetForContinue()
         {
             Init();
+
+            if (OnPlayerHealthUpdated != null)
+            {
+                OnPlayerHealthUpdated.Invoke(health);
+            }
         }
 
         private void Init()

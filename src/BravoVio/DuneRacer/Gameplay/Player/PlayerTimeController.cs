@@ -60,6 +60,7 @@ namespace BravoVio.DuneRacer.Gameplay.Player
             // Real time since startup is used, so a paused or scaled game clock does not change
             // the measured duration.
             this.startTime = Time.realtimeSinceStartup;
+            this.deathTime = 0f;
         }
 
         private void ProcessLevelContinued()
