@@ -253,13 +253,6 @@ namespace DuneRacer.Example
 
             CustomConfig = Asset<GameCustomConfig>("GameCustomConfig", c =>
             {
-                c.MinActiveUsers = 120;
-                c.MaxActiveUsers = 900;
-                c.MaxActiveUsersStep = 15;
-                c.ActiveUsersUpdateInteval = 5f;
-                c.MinGamesBeforeSkipOnFinish = 3;
-                c.MinGamesBeforeSkipOnDeath = 2;
-                c.NextGamesBeforeSkipOnDeath = 2;
                 c.TimeScale = Curve(0f, 10f, 1f, 1.3f);
                 c.CrashAngleToDamage = Curve(20f, 60f, 0f, 1f);
                 c.CrashVelocityToDamage = Curve(6f, 16f, 0f, 3f);

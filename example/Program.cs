@@ -41,12 +41,9 @@ namespace DuneRacer.Example
             // The game's warnings go with the rest of the run's output.
             Console.SetError(Console.Out);
 
-            // A fresh save each run, so a seed always plays the same way.
-            var saveDirectory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DuneRacer.Example");
-            if (Directory.Exists(saveDirectory))
-            {
-                Directory.Delete(saveDirectory, true);
-            }
+            // A fresh save of its own each run, so a seed always plays the same way and runs side by
+            // side keep apart.
+            var saveDirectory = Directory.CreateTempSubdirectory("DuneRacer.Example.").FullName;
             EngineHost.SetPersistentDataPath(saveDirectory);
 
             Console.WriteLine($"DuneRacer example: {seconds} s at {FramesPerSecond} fps, seed {seed}");
@@ -71,6 +68,7 @@ namespace DuneRacer.Example
 
             EngineHost.SendApplicationQuit();
             Log($"run ends: level {scene.Level.Level + 1}, coins {HApi.Economy.SoftCurrency}, deaths {deaths}, loss screens {lossScreens}");
+            Directory.Delete(saveDirectory, true);
             return 0;
         }
 

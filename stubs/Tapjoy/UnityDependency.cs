@@ -44,7 +44,6 @@ namespace TapjoyUnity.Internal.UnityCompat
 {
     public class SceneCompat
     {
-        public readonly object scene;
         public readonly bool isValid;
         public readonly int buildIndex;
         public readonly string name;
@@ -52,7 +51,6 @@ namespace TapjoyUnity.Internal.UnityCompat
 
         public SceneCompat(object scene, bool isValid, int buildIndex, string name, string path)
         {
-            this.scene = scene;
             this.isValid = isValid;
             this.buildIndex = buildIndex;
             this.name = name;

@@ -19,8 +19,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Runtime.Instantiate(original, parent);
 
-        public static void Destroy(Object obj) => Runtime.Destroy(obj);
-
         public static T[] FindObjectsOfType<T>() where T : Object => new List<T>(Runtime.ActiveComponents<T>()).ToArray();
 
         public static T FindObjectOfType<T>() where T : Object
@@ -36,11 +34,9 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object

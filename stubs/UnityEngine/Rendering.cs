@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's rendering components and assets; they only hold their values, nothing is drawn.
+// Stand-in for the Unity engine's rendering, animator and audio components and assets; they only hold their values, nothing is drawn, animated or heard.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop: the object registry, lifecycle messages, coroutines, Instantiate and Destroy.
+// Stand-in for the Unity engine's player loop: the object registry, lifecycle messages, coroutines, Instantiate and the teardown of a reset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -281,48 +281,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void Destroy(Object target)
+        private static void DestroyAsset(Object asset)
         {
-            if (target == null)
-            {
-                return;
-            }
-            switch (target)
-            {
-                case GameObject gameObject:
-                    DestroyHierarchy(gameObject);
-                    break;
-                case Transform transform:
-                    Debug.LogError("Destroying the Transform is not allowed: " + transform.name);
-                    break;
-                case Component component:
-                    DestroyComponent(component);
-                    break;
-                default:
-                    target.destroyed = true;
-                    Send(target, "OnDisable", NoArgument);
-                    Send(target, "OnDestroy", NoArgument);
-                    break;
-            }
-        }
-
-        private static void DestroyComponent(Component component)
-        {
-            var behaviour = component as MonoBehaviour;
-            if (behaviour != null)
-            {
-                StopCoroutines(behaviour);
-                if (behaviour.awoken && behaviour.enabled && component.owner.activeInHierarchy)
-                {
-                    Send(behaviour, "OnDisable", NoArgument);
-                }
-                if (behaviour.awoken)
-                {
-                    Send(behaviour, "OnDestroy", NoArgument);
-                }
-            }
-            component.destroyed = true;
-            component.owner.components.Remove(component);
+            asset.destroyed = true;
+            Send(asset, "OnDisable", NoArgument);
+            Send(asset, "OnDestroy", NoArgument);
         }
 
         private static void DestroyHierarchy(GameObject root)
@@ -383,7 +346,7 @@ namespace UnityEngine
             }
             foreach (var asset in assets.ToArray())
             {
-                Quietly(() => Destroy(asset));
+                Quietly(() => DestroyAsset(asset));
             }
             objects.Clear();
             components.Clear();

@@ -24,18 +24,14 @@ namespace UnityEngine
     /// </summary>
     public struct RaycastHit2D
     {
-        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance)
+        internal RaycastHit2D(Collider2D collider, Vector2 normal)
         {
             this.collider = collider;
-            this.point = point;
             this.normal = normal;
-            this.distance = distance;
         }
 
         public Collider2D collider { get; }
-        public Vector2 point { get; }
         public Vector2 normal { get; }
-        public float distance { get; }
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -108,7 +104,7 @@ namespace UnityEngine
                     if (along >= 0f && along <= best && on >= 0f && on <= 1f)
                     {
                         var normal = new Vector2(-ab.y, ab.x).normalized;
-                        hit = new RaycastHit2D(edge, origin + dir * along, Vector2.Dot(normal, dir) > 0f ? -normal : normal, along);
+                        hit = new RaycastHit2D(edge, Vector2.Dot(normal, dir) > 0f ? -normal : normal);
                         best = along;
                     }
                 }

@@ -36,7 +36,7 @@ namespace BravoVio.DuneRacer.Output
         /// </summary>
         public float CalculateOrtographicSize(float width)
         {
-            return width * Screen.height / (2f * Mathf.Max(1, Screen.width));
+            return width * Screen.height / (2f * Screen.width);
         }
     }
 }

@@ -138,7 +138,7 @@ namespace BravoVio.DuneRacer.Paths
             float total = 0;
             for (int i = 0; i < configs.Length; i++)
             {
-                weights[i] = IsAllowed(configs[i]) ? Mathf.Max(0, configs[i].GetProbability(level, progress)) : 0;
+                weights[i] = IsAllowed(configs[i]) ? configs[i].GetProbability(level, progress) : 0;
                 total += weights[i];
             }
 
@@ -166,11 +166,6 @@ namespace BravoVio.DuneRacer.Paths
         private bool IsAllowed(IExtendedPartConfig<PartData> config)
         {
             var group = config.GroupConfig;
-            if (group == null)
-            {
-                return true;
-            }
-
             int last;
             bool tooSoon = groupLastIndices.TryGetValue(group.Group, out last) && partIndex - last < group.Interval;
             return !tooSoon && GetCount(group.Group) < group.MaxCount;

@@ -13,19 +13,27 @@ namespace BravoVio.DuneRacer.Gameplay.Bots
     public class BotsController : MonoBehaviour, IContinueAware
     {
         [Header("Settings")]
-        [SerializeField] private int botsCount;
+        [SerializeField]
+        private int botsCount;
         /// <summary>
         /// The first bot's spawn point from the player; each next one is a spacing further.
         /// </summary>
-        [SerializeField] private Vector3 spawnOffset;
-        [SerializeField] private Vector3 spawnSpacing;
+        [SerializeField]
+        private Vector3 spawnOffset;
+        [SerializeField]
+        private Vector3 spawnSpacing;
 
         [Header("Dependencies")]
-        [SerializeField] private BotFactory botFactory;
-        [SerializeField] private BotInitializer botInitializer;
-        [SerializeField] private LevelPrepareController levelPrepareController;
-        [SerializeField] private LevelFinishController levelFinishController;
-        [SerializeField] private Transform player;
+        [SerializeField]
+        private BotFactory botFactory;
+        [SerializeField]
+        private BotInitializer botInitializer;
+        [SerializeField]
+        private LevelPrepareController levelPrepareController;
+        [SerializeField]
+        private LevelFinishController levelFinishController;
+        [SerializeField]
+        private Transform player;
 
         /// <summary>
         /// Indexed by bot id; bots are created once and reused for every level.

@@ -14,7 +14,8 @@ namespace BravoVio.DuneRacer.Gameplay.Bots
         public UnityAction<int, int> OnPositionUpdated;
 
         [Header("Dependencies")]
-        [SerializeField] private BotsController botsController;
+        [SerializeField]
+        private BotsController botsController;
 
         private int position;
 

@@ -18,11 +18,14 @@ namespace BravoVio.DuneRacer.Gameplay.Bots
         public UnityAction<float, float> OnLanded;
 
         [Header("Settings")]
-        [SerializeField] private float rayDistance;
-        [SerializeField] private LayerMask groundLayers;
+        [SerializeField]
+        private float rayDistance;
+        [SerializeField]
+        private LayerMask groundLayers;
 
         [Header("Dependencies")]
-        [SerializeField] private Rigidbody2D body;
+        [SerializeField]
+        private Rigidbody2D body;
 
         /// <summary>
         /// Right until the first hit, so a body spawned before any physics step is pushed forward.

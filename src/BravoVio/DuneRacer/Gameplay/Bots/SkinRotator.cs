@@ -8,7 +8,8 @@ namespace BravoVio.DuneRacer.Gameplay.Bots
     public class SkinRotator : MonoBehaviour
     {
         [Header("Settings")]
-        [SerializeField] private float degreesPerSecond;
+        [SerializeField]
+        private float degreesPerSecond;
 
         private float angle;
 

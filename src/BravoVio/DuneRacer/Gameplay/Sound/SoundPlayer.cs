@@ -10,7 +10,7 @@ namespace BravoVio.DuneRacer.Gameplay.Sound
     {
         [Header("Settings")]
         [SerializeField]
-        private SoundData[] sounds = new SoundData[0];
+        private SoundData[] sounds = default;
 
         /// <summary>
         /// Plays the type's next clip at its next pitch; a type with no data or no clip is silent.

@@ -17,7 +17,10 @@ namespace BravoVio.DuneRacer.Paths.Activators
             // Bots and coins pass through unnoticed; only an object tagged Player counts.
             if (other.CompareTag(TagsManager.Player))
             {
-                OnActivated?.Invoke();
+                if (OnActivated != null)
+                {
+                    OnActivated.Invoke();
+                }
             }
         }
     }

@@ -15,7 +15,7 @@ namespace BravoVio.DuneRacer.Paths.Parts
         /// </summary>
         public Part(Segment[] segments, ExternalActivator[] activators, ExternalDeactivator[] deactivators)
         {
-            Segments = segments ?? new Segment[0];
+            Segments = segments;
             Activators = activators ?? new ExternalActivator[0];
             Deactivators = deactivators ?? new ExternalDeactivator[0];
         }
