@@ -196,7 +196,10 @@ namespace DuneRacer.Tests.Jobs
             Assert.Equal(-200f + 400f * progress, Scene.MapMarker.localPosition.x, 2);
             Assert.True(Scene.RightIndicator.Shown);
             Assert.Equal("#1", Child<TextMesh>(Scene.RightIndicator, "Place").text);
-            Assert.Equal("30m", Child<TextMesh>(Scene.RightIndicator, "Distance").text);
+            // Its 30 units, placed in the band (its near end set by the zoom, out to 150), show
+            // scaled onto the display range of 0 to 150.
+            float near = Scene.IndicatorsConfig.ActiveRightBotDistanceMin.Lerp(Scene.CameraDistance.OrtographicSizeRatio);
+            Assert.Equal($"{Mathf.RoundToInt((30f - near) / (150f - near) * 150f)}m", Child<TextMesh>(Scene.RightIndicator, "Distance").text);
             Assert.Equal(bots[0].SkinConfig.SkinSprite, Child<SpriteRenderer>(Scene.RightIndicator, "Flag").sprite);
 
             bool finished = false, hidden = false;

@@ -5,6 +5,7 @@ using BravoVio.DuneRacer.Paths.Activators.External;
 using BravoVio.DuneRacer.Paths.Segments;
 using BravoVio.DuneRacer.Utilities;
 using CalsaLio.API;
+using DuneRacer.Example;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,19 @@ namespace DuneRacer.Tests.Jobs
             float trackEnd = Active<Segment>().Where(s => s.Grounded).Max(s => s.End.x);
             Assert.True(mesh.bounds.max.x > meshEnd + 40f);
             Assert.InRange(mesh.bounds.max.x, trackEnd, trackEnd + 0.5f);
+        }
+
+        [Fact]
+        public void Job02_EndlessTrack_AGroundMeshOfFewerColumnsThanASegmentHasPointsHoldsTheNewestOnes()
+        {
+            Scene = new GameScene(1);
+            EngineHost.Set(Scene.GroundMesh, "numOfVertices", 8);
+            Scene.Start();
+            Glide(300f);
+
+            float trackEnd = Active<Segment>().Where(s => s.Grounded).Max(s => s.End.x);
+            Assert.InRange(Scene.GroundMeshFilter.mesh.bounds.max.x, trackEnd, trackEnd + 0.5f);
+            Assert.True(Scene.GroundMeshFilter.mesh.bounds.min.x > trackEnd - 10f);
         }
 
         [Fact]
@@ -130,6 +144,11 @@ namespace DuneRacer.Tests.Jobs
             Scene.PlayerBody.position = new Vector2(start.x - 6f, Scene.Path.GetSegmentFor(start.x - 6f).RealPosition.y + 0.55f);
             Run(1f, hold: true);
             Assert.All(cars, t => Assert.Equal(LayersManager.Default, t.gameObject.layer));
+
+            // Left behind, the loop's triggers go back to their pools.
+            Glide(activator + 150f);
+            Assert.DoesNotContain(Active<ExternalActivator>(), a => a.enabled && a.transform.position.x == activator);
+            Assert.DoesNotContain(Active<ExternalDeactivator>(), d => d.enabled && d.transform.position == start);
         }
     }
 }

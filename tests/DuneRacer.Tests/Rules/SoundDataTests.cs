@@ -52,27 +52,27 @@ namespace DuneRacer.Tests.Rules
         }
 
         [Fact]
-        public void RandomOrdersStepOneOrTwoAheadAndNeverRepeat()
+        public void RandomOrdersStepAnyPlaceAheadAndNeverRepeat()
         {
             Random.InitState(3);
             float[] pitches = { 1f, 2f, 3f, 4f };
             SoundData random = Sound("Random", "Random", 4, pitches);
             SoundData pair = Sound("Random", "Random", 2, 1f, 2f);
             int lastClip = -1, lastPitch = -1;
-            var steps = new bool[3];
+            var steps = new bool[4];
 
             for (int i = 0; i < 40; i++)
             {
                 int clip = Array.IndexOf(clips, random.GetNextClip());
                 int pitch = Array.IndexOf(pitches, random.GetNextPitch());
                 int clipStep = (clip - lastClip + 4) % 4, pitchStep = (pitch - lastPitch + 4) % 4;
-                Assert.InRange(clipStep, 1, 2);
-                Assert.InRange(pitchStep, 1, 2);
+                Assert.InRange(clipStep, 1, 3);
+                Assert.InRange(pitchStep, 1, 3);
                 steps[clipStep] = steps[pitchStep] = true;
                 lastClip = clip;
                 lastPitch = pitch;
             }
-            Assert.True(steps[1] && steps[2]);
+            Assert.True(steps[1] && steps[2] && steps[3]);
             Assert.Equal(new[] { clips[0], clips[1], clips[0] }, Next(3, pair.GetNextClip));
             Assert.Equal(new[] { 1f, 2f, 1f }, Next(3, pair.GetNextPitch));
         }

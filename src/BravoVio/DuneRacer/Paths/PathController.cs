@@ -129,8 +129,8 @@ namespace BravoVio.DuneRacer.Paths
                 Part first = parts[0];
                 if (CanRemovePart(first))
                 {
-                    // Only segments go back to the pool here; activators and deactivators of
-                    // removed parts stay in use, unlike the rebuild paths.
+                    activatorPoolWrapper.Item.Return(first.Activators);
+                    deactivatorPoolWrapper.Item.Return(first.Deactivators);
                     segmentPoolWrapper.Item.Return(first.Segments);
                     parts.RemoveAt(0);
                 }

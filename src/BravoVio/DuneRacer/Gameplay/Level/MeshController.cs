@@ -154,7 +154,11 @@ namespace BravoVio.DuneRacer.Gameplay.Level
                 // rounded line end.
                 var localPosition = Vector2.left * segment.LineRenderer.startWidth * 0.5f;
                 points[0] += localPosition;
-                AppendBaseVertices(points[0], offset);
+                // A segment longer than the mesh has no room left for its start decorator.
+                if (offset <= vertices.Length)
+                {
+                    AppendBaseVertices(points[0], offset);
+                }
                 // The start decorator uses the two slots before the points, so the points begin
                 // two slots later.
                 offset -= 2;
@@ -182,11 +186,11 @@ namespace BravoVio.DuneRacer.Gameplay.Level
 
         private void AppendVertices(Vector2[] points, int offset)
         {
-            // Only as many points as fit in the array are written, taking the newest ones from the
-            // end of the list.
-            var railCount = Mathf.Min(vertices.Length, points.Length * 2) / 2;
-            var p0 = vertices.Length - offset;
+            // Only as many points as fit in the array before the end decorator's slots are
+            // written, taking the newest ones from the end of the list.
+            var railCount = Mathf.Min(vertices.Length - offset + points.Length * 2, points.Length * 2) / 2;
             var startIndex = points.Length - railCount;
+            var p0 = vertices.Length - offset + startIndex * 2;
             for (var i = 0; i < railCount; i++)
             {
                 var point = points[startIndex + i];

@@ -119,9 +119,9 @@ namespace BravoVio.DuneRacer.Gameplay.Sound
                 return null;
             }
 
-            // The step is 1 to Length-2, never zero, so with 4 clips the next clip is one or two
+            // The step is 1 to Length-1, never zero, so with 4 clips the next clip is one to three
             // places ahead and never the same clip.
-            this.currentClip += Random.Range(1, this.clips.Length - 1);
+            this.currentClip += Random.Range(1, this.clips.Length);
             this.currentClip %= this.clips.Length;
 
             return this.clips[this.currentClip];
@@ -186,7 +186,7 @@ namespace BravoVio.DuneRacer.Gameplay.Sound
                 return 1f;
             }
 
-            this.currentPitch += Random.Range(1, this.pitches.Length - 1);
+            this.currentPitch += Random.Range(1, this.pitches.Length);
             this.currentPitch %= this.pitches.Length;
 
             return this.pitches[this.currentPitch];

@@ -152,10 +152,10 @@ namespace BravoVio.DuneRacer.Output.Indicators
             this.leftIndicator.Shown = isIn;
             if (!isIn) return;
 
-            // GetLerp followed by Lerp on the same range maps the distance back onto itself, so
-            // the shown number is the rounded raw distance inside the band.
+            // The distance's place in the band maps onto the display range, whose Max the fallback
+            // shows.
             float distanceLerp = this.activeLeftBotDistanceRange.GetLerp(currentDistance);
-            int distanceToDisplay = Mathf.RoundToInt(this.activeLeftBotDistanceRange.Lerp(distanceLerp));
+            int distanceToDisplay = Mathf.RoundToInt(this.config.DistanceDisplayRange.Lerp(distanceLerp));
             this.leftIndicator.UpdateDistance(distanceToDisplay, false);
             this.leftIndicator.UpdatePosition(position + 1);
             this.leftIndicator.SetFlag(bot.SkinConfig);
@@ -216,7 +216,7 @@ namespace BravoVio.DuneRacer.Output.Indicators
             this.rightIndicator.UpdatePosition(position - 1);
             this.rightIndicator.SetFlag(bot.SkinConfig);
 
-            float offset = this.player.transform.position.x - this.activeRightBotDistanceRange.Min;
+            float offset = this.player.transform.position.x + this.activeRightBotDistanceRange.Min;
             Segment segment = this.pathController.GetSegmentFor(offset);
             if (segment != null)
                 this.rightIndicator.UpdateHeight(segment.RealPosition);
@@ -238,7 +238,7 @@ namespace BravoVio.DuneRacer.Output.Indicators
             if (!isIn) return;
 
             float distanceLerp = this.activeRightBotDistanceRange.GetLerp(currentDistance);
-            int distanceToDisplay = Mathf.RoundToInt(this.activeRightBotDistanceRange.Lerp(distanceLerp));
+            int distanceToDisplay = Mathf.RoundToInt(this.config.DistanceDisplayRange.Lerp(distanceLerp));
             this.rightIndicator.UpdateDistance(distanceToDisplay, false);
             this.rightIndicator.UpdatePosition(position - 1);
             this.rightIndicator.SetFlag(bot.SkinConfig);

@@ -16,7 +16,8 @@ namespace BravoVio.DuneRacer.Output.Indicators
         public FloatRange ActiveRightBotDistanceMin;
         public float ActiveRightBotDistanceMax;
         /// <summary>
-        /// Only Max is read here, as the capped number shown when no rival is in the band.
+        /// The band's distances are shown scaled onto this range; Max is also the capped number
+        /// shown when no rival is in the band.
         /// </summary>
         public FloatRange DistanceDisplayRange;
     }
