@@ -8,15 +8,15 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-namespace DuneRacer.Tests.Jobs
+namespace DuneRacer.Tests.Scenes
 {
     /// <summary>
     /// What the SDKs and the dev panel reach in the game: dev actions, config overrides, scene hooks.
     /// </summary>
-    public class SetupJobs : JobTest
+    public class SetupTests : SceneTest
     {
         [Fact]
-        public void Job18_DevActions_AlwaysContinueTogglesAndGreenScreenHidesTheBackdropOnly()
+        public void DevActions_AlwaysContinueTogglesAndGreenScreenHidesTheBackdropOnly()
         {
             Build();
             Run(0.1f);
@@ -34,7 +34,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job19_ConfigJsonOverride_PresentFieldsOverwriteAbsentOnesStayAndNoJsonChangesNothing()
+        public void ConfigJsonOverride_PresentFieldsOverwriteAbsentOnesStayAndNoJsonChangesNothing()
         {
             Build();
             var loop = Scene.Loop;
@@ -53,7 +53,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job21_AdSdkInit_HooksTheSceneEventsAndFunctionsAndTheCallbacksGiveNoFyberId()
+        public void AdSdkInit_HooksTheSceneEventsAndFunctionsAndTheCallbacksGiveNoFyberId()
         {
             UnityDependency.LoadedScenes.Clear();
             Build();

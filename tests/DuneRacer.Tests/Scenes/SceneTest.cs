@@ -5,13 +5,13 @@ using DuneRacer.Example;
 using UnityEngine;
 using Xunit;
 
-namespace DuneRacer.Tests.Jobs
+namespace DuneRacer.Tests.Scenes
 {
     /// <summary>
     /// The example's scene played as the example's user plays it: frames of 1/60 s, the finger on
     /// or off the screen.
     /// </summary>
-    public abstract class JobTest : FreshWorld
+    public abstract class SceneTest : FreshWorld
     {
         protected const float FrameTime = 1f / 60f;
 

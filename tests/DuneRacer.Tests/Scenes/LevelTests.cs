@@ -7,15 +7,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace DuneRacer.Tests.Jobs
+namespace DuneRacer.Tests.Scenes
 {
     /// <summary>
     /// The level cycle and what rests on it: the stored track, pause and speed, the level time.
     /// </summary>
-    public class LevelJobs : JobTest
+    public class LevelTests : SceneTest
     {
         [Fact]
-        public void Job01_LevelCycle_FirstInputPreparesCountsDownStartsAtTheStartLineFinishesAndRisesOnlyOnSuccess()
+        public void LevelCycle_FirstInputPreparesCountsDownStartsAtTheStartLineFinishesAndRisesOnlyOnSuccess()
         {
             Build(levelLength: 30f);
             var log = new List<string>();
@@ -69,7 +69,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job04_SameTrackAgain_SavedOnPauseAndLossRebuiltByTheNextRunAndByAReplay()
+        public void SameTrackAgain_SavedOnPauseAndLossRebuiltByTheNextRunAndByAReplay()
         {
             Build(levelLength: 40f);
             StartLevel();
@@ -107,7 +107,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job09_PauseAndSpeed_FocusLossBeforeTheStartAndTheSdkPauseFreezeTimeAtTheLevelsScale()
+        public void PauseAndSpeed_FocusLossBeforeTheStartAndTheSdkPauseFreezeTimeAtTheLevelsScale()
         {
             HApi.Gameplay.SetCustomSave(new GameSave { Level = 5, StoredPath = new List<StoredPartData>() });
             Build();
@@ -137,7 +137,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job20_LevelTime_RunsFromStartToFinishLeavingOutTheTimeFromDeathToContinue()
+        public void LevelTime_RunsFromStartToFinishLeavingOutTheTimeFromDeathToContinue()
         {
             Build(levelLength: 30f);
             var at = new Dictionary<string, float>();

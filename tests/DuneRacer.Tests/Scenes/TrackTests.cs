@@ -9,16 +9,16 @@ using DuneRacer.Example;
 using UnityEngine;
 using Xunit;
 
-namespace DuneRacer.Tests.Jobs
+namespace DuneRacer.Tests.Scenes
 {
     /// <summary>
     /// The track as the car meets it: made ahead and dropped behind, its random parts, its coins
     /// and its loops.
     /// </summary>
-    public class TrackJobs : JobTest
+    public class TrackTests : SceneTest
     {
         [Fact]
-        public void Job02_EndlessTrack_PartsAreAddedAheadAndDroppedBehindAndTheGroundMeshFollows()
+        public void EndlessTrack_PartsAreAddedAheadAndDroppedBehindAndTheGroundMeshFollows()
         {
             Build();
             Run(0.5f);
@@ -44,7 +44,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job02_EndlessTrack_AGroundMeshOfFewerColumnsThanASegmentHasPointsHoldsTheNewestOnes()
+        public void EndlessTrack_AGroundMeshOfFewerColumnsThanASegmentHasPointsHoldsTheNewestOnes()
         {
             Scene = new GameScene(1);
             EngineHost.Set(Scene.GroundMesh, "numOfVertices", 8);
@@ -57,7 +57,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job03_PartChoice_ADrivenLevelHoldsHillsRampsAndLoopsKeptApartByTheirGroups()
+        public void PartChoice_ADrivenLevelHoldsHillsRampsAndLoopsKeptApartByTheirGroups()
         {
             Build();
             Glide(Scene.PathLevelController.LevelStart + Scene.PathLevelController.GetLevelLength());
@@ -81,7 +81,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job10_Coins_ACollectedCoinPaysOneAndGoesBackToThePoolAndCoinsBehindAreRecycled()
+        public void Coins_ACollectedCoinPaysOneAndGoesBackToThePoolAndCoinsBehindAreRecycled()
         {
             Build();
             var pool = Scene.CurrencyPoolWrapper.Item;
@@ -111,7 +111,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job12_Loops_TheActivatorSwitchesTheCarsToTheLoopsInsideTheyGoRoundAndTheDeactivatorSwitchesThemBack()
+        public void Loops_TheActivatorSwitchesTheCarsToTheLoopsInsideTheyGoRoundAndTheDeactivatorSwitchesThemBack()
         {
             Build();
             StartLevel();

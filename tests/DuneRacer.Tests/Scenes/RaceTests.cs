@@ -10,15 +10,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace DuneRacer.Tests.Jobs
+namespace DuneRacer.Tests.Scenes
 {
     /// <summary>
     /// The race around the car: rivals, skins, sound, the HUD, the camera and the colour themes.
     /// </summary>
-    public class RaceJobs : JobTest
+    public class RaceTests : SceneTest
     {
         [Fact]
-        public void Job11_Bots_RivalsInOtherSkinsAndSpreadSpeedsRaceForPlacesShownAsLabelsAndComeBackAfterAContinue()
+        public void Bots_RivalsInOtherSkinsAndSpreadSpeedsRaceForPlacesShownAsLabelsAndComeBackAfterAContinue()
         {
             Build(levelLength: 200f);
             var places = new List<(int, int)>();
@@ -71,7 +71,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job13_Skins_TheActiveSkinAndOnePickedInTheStoreDressThePlayerAndSpeedTintsIt()
+        public void Skins_TheActiveSkinAndOnePickedInTheStoreDressThePlayerAndSpeedTintsIt()
         {
             Build(skin: "desert");
             Run(0.2f);
@@ -96,7 +96,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job14_SoundAndMusic_EachEventPlaysItsClipTheEnginesPitchFollowsTheSpeedAndTheMusicPlays()
+        public void SoundAndMusic_EachEventPlaysItsClipTheEnginesPitchFollowsTheSpeedAndTheMusicPlays()
         {
             Build(levelLength: 30f);
             var heard = new List<string>();
@@ -162,7 +162,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job15_HudAndEffects_LevelLabelHealthBarCrashEffectsMapProgressRivalArrowAndPauseButton()
+        public void HudAndEffects_LevelLabelHealthBarCrashEffectsMapProgressRivalArrowAndPauseButton()
         {
             HApi.Gameplay.SetCustomSave(new GameSave { Level = 2, StoredPath = new List<StoredPartData>() });
             Build(levelLength: 30f);
@@ -217,7 +217,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job16_Camera_TheZoomFollowsTheSpeedWithinTheScreenRatiosSizesAndTheFakeTargetLeadsTheCar()
+        public void Camera_TheZoomFollowsTheSpeedWithinTheScreenRatiosSizesAndTheFakeTargetLeadsTheCar()
         {
             Build();
             Run(0.5f);
@@ -241,7 +241,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job17_LevelColourThemes_TheNextLevelsStartBlendsEverySwitcherToItsTheme()
+        public void LevelColourThemes_TheNextLevelsStartBlendsEverySwitcherToItsTheme()
         {
             Build();
             Run(0.1f);

@@ -7,15 +7,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace DuneRacer.Tests.Jobs
+namespace DuneRacer.Tests.Scenes
 {
     /// <summary>
     /// The car on the track: driving, landings, the boost, a death and the continue after it.
     /// </summary>
-    public class CarJobs : JobTest
+    public class CarTests : SceneTest
     {
         [Fact]
-        public void Job05_Driving_AutopilotAtTheIdleCapThenTheHeldInputPushesAlongThePathAndSteersInTheAirUpToTheLevelCap()
+        public void Driving_AutopilotAtTheIdleCapThenTheHeldInputPushesAlongThePathAndSteersInTheAirUpToTheLevelCap()
         {
             Build();
             int groundPushes = 0, airPushes = 0, jumps = 0, landings = 0;
@@ -63,7 +63,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job06_Landings_PerfectSimpleAndCrashesInHealthStepsCartsFallDeathAtZeroAndInLava()
+        public void Landings_PerfectSimpleAndCrashesInHealthStepsCartsFallDeathAtZeroAndInLava()
         {
             Build();
             var landed = new List<string>();
@@ -112,7 +112,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job07_Boost_APerfectLandingRaisesTheCapAndForceThenEasesTheCapBackExactlyToNormal()
+        public void Boost_APerfectLandingRaisesTheCapAndForceThenEasesTheCapBackExactlyToNormal()
         {
             Build();
             int perfect = 0;
@@ -136,7 +136,7 @@ namespace DuneRacer.Tests.Jobs
         }
 
         [Fact]
-        public void Job08_LossAndContinue_TheContinueRebuildsThePathPutsTheCartsBackResetsAndTheNextInputResumes()
+        public void LossAndContinue_TheContinueRebuildsThePathPutsTheCartsBackResetsAndTheNextInputResumes()
         {
             Build(levelLength: 200f);
             int landings = 0, continued = 0;
