@@ -39,7 +39,7 @@ namespace BravoVio.DuneRacer.Core
         {
             // Rebuilds around the lead trolley's current x, and moves coins there, before the
             // bodies are moved back.
-            RebuilPath();
+            RebuildPath();
 
             yield return null;
             InitPlayerPosition();
@@ -51,7 +51,7 @@ namespace BravoVio.DuneRacer.Core
             ResetTimeScale();
         }
 
-        private void RebuilPath()
+        private void RebuildPath()
         {          
             pathController.RebuildForContinue(trolleyBodies[0].position.x);
             currencyPoolWrapper.Item.ResetToPosition(trolleyBodies[0].position);

@@ -41,13 +41,13 @@ namespace BravoVio.DuneRacer.Output
 
         private void Update()
         {
-            float objectSpecific = this.player.position.x - this.levelStart;
+            float distance = this.player.position.x - this.levelStart;
             Vector3 localPosition = this.indicator.transform.localPosition;
             // The player's progress fraction maps onto the marker's local x. For example, with a
             // start of 100, a length of 400 and the player at 300, the fraction is 0.5, so the
             // marker sits at the middle of positionRange. Before the first start it stays at the
             // start of the range.
-            localPosition.x = this.positionRange.Lerp(this.levelLength > 0f ? objectSpecific / this.levelLength : 0f);
+            localPosition.x = this.positionRange.Lerp(this.levelLength > 0f ? distance / this.levelLength : 0f);
             this.indicator.transform.localPosition = localPosition;
         }
     }

@@ -122,8 +122,8 @@ namespace BravoVio.DuneRacer.Paths
 
         private void TryRemoveOldPart()
         {
-            // The player is never allowed to remove the last part here only if it lies far enough
-            // behind, so an empty list can only occur when every part is behind.
+            // The first part is removed only once it lies far enough behind the player, so the
+            // list empties only when every part is behind.
             if (parts.Count > 0)
             {
                 Part first = parts[0];
@@ -171,8 +171,8 @@ namespace BravoVio.DuneRacer.Paths
                 }
                 else
                 {
-                    Part finishPart = partProviderWrapper.Item.CreateIdleLine(lastPosition);
-                    Append(finishPart);
+                    Part idlePart = partProviderWrapper.Item.CreateIdleLine(lastPosition);
+                    Append(idlePart);
                 }
             }
             else
@@ -197,9 +197,7 @@ namespace BravoVio.DuneRacer.Paths
             int index = GetPartIndexForPosition(range);
             if (index >= 0)
             {
-                Part part = parts[index];
-                Segment segment = part.GetLowestSegment(range);
-                return segment;
+                return parts[index].GetLowestSegment(range);
             }
 
             return null;

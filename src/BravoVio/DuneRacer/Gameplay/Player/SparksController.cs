@@ -66,8 +66,8 @@ namespace BravoVio.DuneRacer.Gameplay.Player
             {
                 // The emission module is a struct view onto the particle system, so assigning
                 // through the local still changes the system.
-                var ee = ps.emission;
-                ee.rateOverTime = (ParticleSystem.MinMaxCurve)value;
+                var emission = ps.emission;
+                emission.rateOverTime = value;
             }
         }
 

@@ -166,17 +166,17 @@ namespace BravoVio.DuneRacer.Output.Indicators
         {
             // Keeps the bot behind with the greatest x, that is the closest one; a bot level with
             // the player counts on neither side.
-            BotController theClostestBot = null;
+            BotController closestBot = null;
             foreach (BotController bot in this.botsController.ActiveBots)
             {
                 if (bot.transform.position.x >= this.player.position.x) continue;
-                if (theClostestBot == null || theClostestBot.transform.position.x < bot.transform.position.x)
+                if (closestBot == null || closestBot.transform.position.x < bot.transform.position.x)
                 {
-                    theClostestBot = bot;
+                    closestBot = bot;
                 }
             }
 
-            return theClostestBot;
+            return closestBot;
         }
 
         private void UpdateRightIndicator()
@@ -247,17 +247,17 @@ namespace BravoVio.DuneRacer.Output.Indicators
 
         private BotController GetTheClosestRightBot()
         {
-            BotController theClostestBot = null;
+            BotController closestBot = null;
             foreach (BotController bot in this.botsController.ActiveBots)
             {
                 if (bot.transform.position.x <= this.player.position.x) continue;
-                if (theClostestBot == null || theClostestBot.transform.position.x > bot.transform.position.x)
+                if (closestBot == null || closestBot.transform.position.x > bot.transform.position.x)
                 {
-                    theClostestBot = bot;
+                    closestBot = bot;
                 }
             }
 
-            return theClostestBot;
+            return closestBot;
         }
     }
 }

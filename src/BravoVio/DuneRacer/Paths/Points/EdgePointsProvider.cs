@@ -26,9 +26,9 @@ namespace BravoVio.DuneRacer.Paths.Points
             // 3 keep 0, 3, 6 and 8.
             if (ratio > 1 && points.Length > ratio)
             {
-                int num = points.Length / ratio;
-                Vector2[] rePoints = new Vector2[num + 1];
-                for (int i = 0; i < num; i++)
+                int count = points.Length / ratio;
+                Vector2[] rePoints = new Vector2[count + 1];
+                for (int i = 0; i < count; i++)
                 {
                     rePoints[i] = points[ratio * i];
                 }

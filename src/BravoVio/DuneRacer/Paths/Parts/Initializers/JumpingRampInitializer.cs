@@ -26,21 +26,19 @@ namespace BravoVio.DuneRacer.Paths.Parts.Initializers
             int index = 0;
 
             // initialize first big slope
-            var converted = cornerDataConverter.Convert(start, data.LeftRamp);
-
             // The left ramp gets only an end decoration and the right ramp only a start
             // decoration, which mark the edges of the gap.
-            var part = segmentInitializer.Init(cornerDataConverter.Convert(start, data.LeftRamp));
-            segments[index++] = part;
-            part.InitEndDecorator();
+            var segment = segmentInitializer.Init(cornerDataConverter.Convert(start, data.LeftRamp));
+            segments[index++] = segment;
+            segment.InitEndDecorator();
 
             // initialize second big slope after flying part
-            start = part.End + Vector3.right * data.Distance;
+            start = segment.End + Vector3.right * data.Distance;
             // The right ramp starts Distance to the right of the left ramp's end at the same
             // height; with the end at (12,4) and Distance 6 it starts at (18,4).
-            part = segmentInitializer.Init(cornerDataConverter.Convert(start, data.RightRamp));
-            segments[index] = part;
-            part.InitStartDecorator();
+            segment = segmentInitializer.Init(cornerDataConverter.Convert(start, data.RightRamp));
+            segments[index] = segment;
+            segment.InitStartDecorator();
 
             return new Part(segments, null, null);
         }

@@ -14,10 +14,10 @@ namespace BravoVio.DuneRacer.Paths.Segments.Converters
         {
             Vector3 end = data.End;
             float length = (end - start).magnitude;
-            Vector3 start1 = start + (Vector3)Vector2.right.GetRotated(data.StartAngle) * length * data.Stiffness * 0.5f;
+            Vector3 startHandle = start + (Vector3)Vector2.right.GetRotated(data.StartAngle) * length * data.Stiffness * 0.5f;
             // The end handle uses the left vector so that it points back from the end.
-            Vector3 start2 = end + (Vector3)Vector2.left.GetRotated(data.EndAngle) * length * data.Stiffness * 0.5f;
-            return new SegmentData { ControlPoints = new[] { start, start1, start2, end } };
+            Vector3 endHandle = end + (Vector3)Vector2.left.GetRotated(data.EndAngle) * length * data.Stiffness * 0.5f;
+            return new SegmentData { ControlPoints = new[] { start, startHandle, endHandle, end } };
         }
     }
 }

@@ -29,8 +29,8 @@ namespace BravoVio.DuneRacer.Paths.Segments.Initializers
 
             // Line points get join points added, while edge points are thinned from the same
             // sampled curve.
-            Vector3[] controlPoints = BeziersCurves.GetCurve(data.ControlPoints, density);
-            segment.Init(linePointsProvider.GetPoints(controlPoints), edgePointsProvider.GetPoints(controlPoints));
+            Vector3[] curvePoints = BeziersCurves.GetCurve(data.ControlPoints, density);
+            segment.Init(linePointsProvider.GetPoints(curvePoints), edgePointsProvider.GetPoints(curvePoints));
             return segment;
         }
     }
