@@ -34,20 +34,20 @@ namespace BravoVio.DuneRacer.Paths.Parts.Initializers
 
         protected override Part CreateInternal(Vector3 start, LoopData data)
         {
-            // With start (0,0), StartLength 5, JoinLength 2 and Radius 3: servo1 (5,0), servo2
-            // (7,0), servo3 (7,6), end1 (10,3), end2 (4,3), end (9,0).
-            var servo1 = start + Vector3.right * data.StartLength;
-            var servo2 = servo1 + Vector3.right * data.JoinLength;
-            var servo3 = servo2 + Vector3.up * data.Radius * 2;
-            var end1 = servo2 + Vector3.right * data.Radius + Vector3.up * data.Radius;
-            var end2 = servo2 + Vector3.left * data.Radius + Vector3.up * data.Radius;
-            // end is servo1 plus twice JoinLength, so the lead-out starts past the loop's bottom
-            // by JoinLength beyond servo2.
-            var end = servo1 + Vector3.right * data.JoinLength * 2;
+            // With start (0,0), StartLength 5, JoinLength 2 and Radius 3: entry (5,0), bottom
+            // (7,0), top (7,6), rightSide (10,3), leftSide (4,3), end (9,0).
+            var entry = start + Vector3.right * data.StartLength;
+            var bottom = entry + Vector3.right * data.JoinLength;
+            var top = bottom + Vector3.up * data.Radius * 2;
+            var rightSide = bottom + Vector3.right * data.Radius + Vector3.up * data.Radius;
+            var leftSide = bottom + Vector3.left * data.Radius + Vector3.up * data.Radius;
+            // end is entry plus twice JoinLength, so the lead-out starts JoinLength past the loop's
+            // bottom.
+            var end = entry + Vector3.right * data.JoinLength * 2;
 
             var curve1Data = new CurveData
             {
-                End = end1,
+                End = rightSide,
                 StartAngle = 0,
                 EndAngle = 90,
                 Stiffness = data.Stiffness
@@ -55,7 +55,7 @@ namespace BravoVio.DuneRacer.Paths.Parts.Initializers
 
             var curve2Data = new CurveData
             {
-                End = servo3,
+                End = top,
                 StartAngle = 90,
                 EndAngle = 180,
                 Stiffness = data.Stiffness
@@ -63,7 +63,7 @@ namespace BravoVio.DuneRacer.Paths.Parts.Initializers
 
             var curve3Data = new CurveData
             {
-                End = end2,
+                End = leftSide,
                 StartAngle = 180,
                 EndAngle = 270,
                 Stiffness = data.Stiffness
@@ -79,10 +79,10 @@ namespace BravoVio.DuneRacer.Paths.Parts.Initializers
 
             // Each quarter starts where the previous one ends: bottom to right side, top, left
             // side, then down to end.
-            var curve1 = segmentInitializer.Init(curveDataConverter.Convert(servo1, curve1Data));
-            var curve2 = segmentInitializer.Init(curveDataConverter.Convert(end1, curve2Data));
-            var curve3 = segmentInitializer.Init(curveDataConverter.Convert(servo3, curve3Data));
-            var curve4 = segmentInitializer.Init(curveDataConverter.Convert(end2, curve4Data));
+            var curve1 = segmentInitializer.Init(curveDataConverter.Convert(entry, curve1Data));
+            var curve2 = segmentInitializer.Init(curveDataConverter.Convert(rightSide, curve2Data));
+            var curve3 = segmentInitializer.Init(curveDataConverter.Convert(top, curve3Data));
+            var curve4 = segmentInitializer.Init(curveDataConverter.Convert(leftSide, curve4Data));
 
             var lineData = new LineData { Length = data.StartLength };
             var line2Data = new LineData { Length = data.EndLength };
@@ -107,7 +107,7 @@ namespace BravoVio.DuneRacer.Paths.Parts.Initializers
 
             var externalActivator = externalActivatorPool.FetchNext();
             // The activator sits midway between the right side and the top of the loop.
-            externalActivator.transform.position = (end1 + servo3) / 2;
+            externalActivator.transform.position = (rightSide + top) / 2;
 
             var externalDeactivator = externalDeactivatorPool.FetchNext();
             // Raised by half its height so the deactivator rests on the track at the loop's start
