@@ -11,14 +11,14 @@ namespace BravoVio.DuneRacer.Output
     /// </summary>
     public class BotPositionDisplay : MonoBehaviour
     {
-        [HeaderAttribute("Dependencies")]
+        [Header("Dependencies")]
         [SerializeField]
         private Animator animator;
         [SerializeField]
         private TextMesh currentPosition;
         [SerializeField]
         private float updatePositionDuration;
-        [HeaderAttribute("Settings")]
+        [Header("Settings")]
         [SerializeField]
         private string format = "#{0}";
         public int Id;

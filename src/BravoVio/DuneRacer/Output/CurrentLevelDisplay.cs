@@ -14,14 +14,14 @@ namespace BravoVio.DuneRacer.Output
     [RequireComponent(typeof(Animator))]
     public class CurrentLevelDisplay : MonoBehaviour, IContinueAware
     {
-        [HeaderAttribute("Settings")]
+        [Header("Settings")]
         [SerializeField]
         private float interval;
         [SerializeField]
         private float updateLevelDuration;
         [SerializeField]
         private string format = "LEVEL {0}";
-        [HeaderAttribute("Dependencies")]
+        [Header("Dependencies")]
         [SerializeField]
         private Text currentLevel;
         [SerializeField]

@@ -82,7 +82,7 @@ namespace BravoVio.DuneRacer.Paths
             }
             else
             {
-                Debug.LogWarning($"Cannot find StoredPartData for level: {save.Level + string.Empty}.");
+                Debug.LogWarning($"Cannot find StoredPartData for level: {save.Level}.");
                 // With no pieces for the level an empty list is saved, so the next load finds no
                 // stored pieces.
                 save.StoredPath = new List<StoredPartData>();

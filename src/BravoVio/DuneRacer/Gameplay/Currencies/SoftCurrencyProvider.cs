@@ -19,8 +19,7 @@ namespace BravoVio.DuneRacer.Gameplay.Currencies
         /// </summary>
         public void TrySpawnCurrencies(SoftCurrencyData data, Part part)
         {
-            var value = Random.value;
-            if (value < data.Probability.GetValue(part.Start.x))
+            if (Random.value < data.Probability.GetValue(part.Start.x))
             {
                 SpawnCurrencies(data, part);
             }

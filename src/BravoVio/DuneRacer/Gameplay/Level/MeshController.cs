@@ -205,7 +205,7 @@ namespace BravoVio.DuneRacer.Gameplay.Level
         {
             // Both slots get the base point, so the decorator edge forms a zero-height column at
             // the ground base.
-            var basePoint = (Vector2)new Vector3(point.x, baseY);
+            var basePoint = new Vector2(point.x, baseY);
             vertices[vertices.Length - offset] = basePoint;
             vertices[vertices.Length - offset + 1] = basePoint;
         }

@@ -29,7 +29,7 @@ namespace BravoVio.DuneRacer.Gameplay.Player
         #region UNITY
 
         private int defaultLayer = 0;
-        new private WaitForSeconds fallDelayEnumerator;
+        private WaitForSeconds fallDelayEnumerator;
 
         private void Awake()
         {
